@@ -233,6 +233,7 @@ namespace FRD500_PC
 
             cCalc.Copy_Log_Data_for_Graphic_View(idx);
 
+            pForm.Log_File_Names = new string[10];
             for (int i = 0; i < 10; i++) pForm.Log_File_Names[i] = "";
 
             frmViewer frmViewer = new frmViewer(1);

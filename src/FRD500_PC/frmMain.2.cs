@@ -428,9 +428,11 @@ namespace FRD500_PC
                 case 0xf4:
                 case 0xf5:
                 case 0xfc:
-                    // All of these firmware-upgrade replies only release whoever is waiting on
-                    // Wait_DFU_key.
-                    cRS232.Wait_DFU_key = true;
+                    // All of these firmware-upgrade replies release RS232_Receive_Wait_DFU; 0xF3
+                    // carries the received size and 0xF5 says the bootloader is ready.
+                    if (cRS232.cmd == 0xf3) cMeas.DFU.ReceivedSize = BitConverter.ToUInt32(cRS232.data, 0);
+                    if (cRS232.cmd == 0xf5) cData.IsDeviceReady = true;
+                    cRS232.Wait_DFU_Flag = true;
                     break;
             }
 

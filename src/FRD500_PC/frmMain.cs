@@ -539,9 +539,9 @@ namespace FRD500_PC
                         strBuf += "\n\n";
 
                         // 10분 결과값을 히스토리로 표시
-                        for (int i = 0; i < cMeas.RET.min_count; i++)
+                        for (int i = 0; i < cMeas.RET.RadonInWater_min10_count; i++)
                         {
-                            strBuf += cUtil.RADON_Result_View_from_pCi(cConf.Para.Unit, cMeas.RET.RadonInWater_Bq[i]) + "\n";
+                            strBuf += cUtil.RADON_Result_View_from_pCi(true, cConf.Para.Unit, cMeas.RET.RadonInWater_Bq[i] / 37.0f) + "\n";
                         }
 
                         // The water value is divided by 37 before display, since 1 pCi equals

@@ -162,6 +162,7 @@ namespace FRD500_PC
                 // last file. The result list shows that file.
                 cViewLogData.DataNo = cData[i].DataNo;
                 cViewLogData.S_TIME = cData[i].S_TIME;
+                cViewLogData.INFOR = cData[i].INFOR;
                 // Copies DataNo readings. The Bq and pCi arrays of cViewLogData must hold at least
                 // that many.
                 for (int k = 0; k < cViewLogData.DataNo; k++)

@@ -36,7 +36,8 @@ namespace nReg
             bool find = false;
             for (int i = 0; i < strUsers.Length; i++)
             {
-                if (strUsers[i] == "FRD500_PC_V1")
+                // Key names are case-insensitive; Mono lists them in lower case.
+                if (string.Compare(strUsers[i], "FRD500_PC_V1", true) == 0)
                 {
                     find = true;
                     break;
@@ -52,8 +53,9 @@ namespace nReg
                     string[] subKeysName = reg_cu.GetSubKeyNames();
 
                     // Reads the first subkey by position; this works because Registry_Write leaves
-                    // only COM_PORT_NAME there.
-                    cConf.COM_PORT_NAME = (string)reg_cu.OpenSubKey(subKeysName[0 /* COM_PORT_NAME */]).GetValue(subKeysName[0 /* COM_PORT_NAME */]);
+                    // only COM_PORT_NAME there. The value is asked for by its own name, since the
+                    // listed subkey name may differ from it in case.
+                    cConf.COM_PORT_NAME = (string)reg_cu.OpenSubKey(subKeysName[0 /* COM_PORT_NAME */]).GetValue("COM_PORT_NAME");
                 }
                 catch
                 {

@@ -51,6 +51,26 @@ namespace nStruct
         public UInt32 OPERATION_COUNT = 0; // Operation Count(Start_count)
     }
 
+    // Order of the device's measurement mode byte (0~5).
+    public enum __MeasMode
+    {
+        eMeasMode_Normal_Rn_Only,
+        eMeasMode_Normal_Rn_Th,
+        eMeasMode_Sniff_Rn_Only,
+        eMeasMode_Sniff_Rn_Th,
+        eMeasMode_Radon_In_Water,
+        eMeasMode_Flusing
+    }
+
+    // Radon in water measurement step (0~3).
+    public enum __meas_seq
+    {
+        eMSTS_READY,
+        eMSTS_Pump,
+        eMSTS_Wait,
+        eMSTS_Measure
+    }
+
     public class _INFOR
     {
         public String SN = "";
