@@ -73,7 +73,7 @@ namespace FRD500_PC.Tests
         }
 
         // at about the line's byte rate, as a UART would
-        public void Write(byte[] buf)
+        void Write(byte[] buf)
         {
             for (int i = 0; i < buf.Length; i += 58)
             {

@@ -18,7 +18,7 @@ namespace FRD500_PC.Tests
             return r;
         }
 
-        static frmLog Open_Log(Line line, frmMain f)
+        static frmLog Open_Log(frmMain f)
         {
             Ui.Get<ToolStripMenuItem>(f, "mnuLogViewer").PerformClick();
             return Ui.Owned<frmLog>(f);
@@ -35,7 +35,7 @@ namespace FRD500_PC.Tests
             Ui.Run(line =>
             {
                 line.Replies[0xE0] = Tables(0, 24, 1, 120, 4, 5);
-                frmLog log = Open_Log(line, Ui.Main(line));
+                frmLog log = Open_Log(Ui.Main(line));
 
                 Assert.Equal(new[] { "1. 2026.12.01 09:00   No:24 (Rn222)", "2. 2026.12.02 09:00   No:120 (Rn222 + Rn220)",
                     "3. 2026.12.03 09:00   (Radon In Water)" }, Shown(log));
@@ -52,7 +52,7 @@ namespace FRD500_PC.Tests
             Ui.Run(line =>
             {
                 line.Replies[0xE0] = Tables(0, 24, 1, 120, 4, 5);
-                frmLog log = Open_Log(line, Ui.Main(line));
+                frmLog log = Open_Log(Ui.Main(line));
                 line.Replies[0xE0] = Tables(0, 24, 4, 5);
 
                 log.btnLogListDelete[1].PerformClick();
@@ -79,7 +79,7 @@ namespace FRD500_PC.Tests
                 };
                 frmMain f = Ui.Main(line);
                 cConf.Para.Unit = 0;
-                frmLog log = Open_Log(line, f);
+                frmLog log = Open_Log(f);
                 // File > Log File Open cancelled first
                 Ui.Get<ToolStripMenuItem>(f, "mnuOpen").PerformClick();
 
