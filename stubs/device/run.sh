@@ -16,4 +16,4 @@ socat pty,raw,echo=0,link="$PORT" pty,raw,echo=0,link="$OUT/device.tty" &
 trap 'kill $(jobs -p) 2>/dev/null' EXIT
 sleep 1
 mono "$OUT/device.exe" "$OUT/device.tty" "${1:-0}" "${2:-60}" &
-LD_PRELOAD="$OUT/ttyshim.so" mono "$OUT/app/FRD500_PC.exe"
+LD_PRELOAD="$OUT/ttyshim.so" MONO_THREADS_SUSPEND=preemptive mono "$OUT/app/FRD500_PC.exe"
