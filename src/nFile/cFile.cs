@@ -93,12 +93,12 @@ namespace nFile
         }
 
         /// <summary>
-        /// Parses files from Log_File_Write; on a bad header or any parse error it returns whatever
-        /// was filled so far and does not report the failure.
+        /// Parses files from Log_File_Write; on a bad header or any parse error it returns DataNo 0.
         /// </summary>
         public static __LogData Log_File_Read(string inFile)
         {
             __LogData rLogData = new __LogData();
+            StreamReader sr = null;
 
             rLogData.fName = inFile;
 
@@ -106,7 +106,7 @@ namespace nFile
             {
                 int i;
 
-                StreamReader sr = new StreamReader(inFile);
+                sr = new StreamReader(inFile);
                 // read out
                 string str = sr.ReadLine();
 
@@ -208,7 +208,8 @@ namespace nFile
 
                     str = sr.ReadLine();
 
-                    // DataNo comes from the file and is not checked against the 1440-entry arrays.
+                    // DataNo comes from the file; a count past the 1440-entry arrays throws, and the
+                    // file is rejected.
                     for (i = 0; i < rLogData.DataNo; i++)
                     {
                         str = sr.ReadLine();
@@ -225,6 +226,9 @@ namespace nFile
             }
             catch
             {
+                // A file that fails to parse is closed and rejected like one with a wrong first line.
+                if (sr != null) sr.Close();
+                rLogData.DataNo = 0;
                 return rLogData;
             }
         }
