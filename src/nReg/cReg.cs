@@ -27,6 +27,7 @@ namespace nReg
             {
                 key.SetValue("COM_PORT_NAME", cConf.COM_PORT_NAME);
             }
+            reg_cu.Close();
         }
 
         public static void Registry_Read()
@@ -55,7 +56,11 @@ namespace nReg
                     // Reads the first subkey by position; this works because Registry_Write leaves
                     // only COM_PORT_NAME there. The value is asked for by its own name, since the
                     // listed subkey name may differ from it in case.
-                    cConf.COM_PORT_NAME = (string)reg_cu.OpenSubKey(subKeysName[0 /* COM_PORT_NAME */]).GetValue("COM_PORT_NAME");
+                    using (RegistryKey key = reg_cu.OpenSubKey(subKeysName[0 /* COM_PORT_NAME */]))
+                    {
+                        cConf.COM_PORT_NAME = (string)key.GetValue("COM_PORT_NAME");
+                    }
+                    reg_cu.Close();
                 }
                 catch
                 {
