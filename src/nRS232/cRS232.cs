@@ -228,14 +228,19 @@ namespace nRS232
                             // parser would wait for a data byte.
                             CMD_RX_STATE = CMD_CS;
                         }
+                        // A size that CMD_RxBuf can't hold with its checksum byte drops the frame.
+                        else if (CMD_DataSize > MaxBuffer - CMD_DATA - 1)
+                        {
+                            CMD_RX_STATE = CMD_STX;
+                        }
                         break;
 
                     //--------------------------------------------------
                     // <DATA>
                     //--------------------------------------------------    
                     case CMD_DATA:
-                        // Data is stored after the 4 header bytes; a declared size over 65531
-                        // would write past the end of CMD_RxBuf.
+                        // Data is stored after the 4 header bytes; sizes that don't fit were
+                        // dropped at SIZE 2.
                         CMD_RxBuf[CMD_DATA + CMD_RxDataCount] = Rx_data;
                         CMD_RxDataCount++;
                         CMD_Checksum += Rx_data;
