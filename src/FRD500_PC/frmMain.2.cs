@@ -38,15 +38,18 @@ namespace FRD500_PC
                         THREAD_RS232.Abort();
                     }
                 }
+                // The receive loop ends with the closed port, so the next connect starts a new
+                // thread.
+                THREAD_RS232 = null;
                 tmRS232.Enabled = false;
             }
         }
 
         private void RS232_Receive_Thread_Process()
         {
-            try
+            while (cRS232.msc.IsOpen)
             {
-                while (cRS232.msc.IsOpen)
+                try
                 {
                     if (cRS232.msc.BytesToRead != 0)
                     {
@@ -64,8 +67,9 @@ namespace FRD500_PC
                     }
 
                     // Head differing from Tail means unread bytes are waiting, so the frame parser
-                    // runs only when there is something to parse.
-                    if (cRS232.Head != cRS232.Tail)
+                    // runs only when there is something to parse, and only after the UI timer has
+                    // decoded the last frame, since cmd, size and data hold one frame.
+                    if ((cRS232.Head != cRS232.Tail) && (cRS232.RecFlag == false))
                     {
                         if (cRS232.CMD_MessageFromDevice())
                         {
@@ -94,16 +98,14 @@ namespace FRD500_PC
                         cRS232.RS232_INIT();
                     }
                 }
+                // A bad frame or a serial error drops the frame being read, and receiving goes on
+                // while the port stays open.
+                catch { cRS232.RS232_INIT(); }
             }
-            catch { }
         }
 
         public void RS232_RECEIVE_MESSAGE()
         {
-            // RecFlag is cleared first so that a frame finishing during decoding raises the flag
-            // again rather than being lost.
-            cRS232.RecFlag = false;
-
             char[] ch = new char[20];
             byte[] tempBuf = new byte[4];
             byte[] bArray = new byte[4];
@@ -439,6 +441,9 @@ namespace FRD500_PC
             // Wait_Flag is set after every frame, whatever its command, which is what the
             // RS232_Receive_Wait calls rely on.
             cRS232.Wait_Flag = true;
+            // RecFlag is cleared last, so the receive thread parses the next frame into cmd, size
+            // and data only after this one is decoded.
+            cRS232.RecFlag = false;
         }
 
 

@@ -415,9 +415,10 @@ namespace FRD500_PC
             int sndCnt = 0;
             byte[] sndBuf = new byte[64];
 
-            // Status is queried first so that OP_STATUS reflects the device before the button
-            // chooses stop or start.
+            // Status is queried first, and its reply waited for, so that OP_STATUS reflects the
+            // device before the button chooses stop or start.
             cRS232.RS232Command(0x15);
+            cRS232.RS232_Receive_Wait(1000);
 
             if (cMeas.OP_STATUS == true)
             {

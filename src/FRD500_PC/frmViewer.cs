@@ -142,6 +142,8 @@ namespace FRD500_PC
                 // Resizing to the selection count keeps cData.Length equal to the number of files.
                 // Information_View and Graph_View_All branch on that length.
                 cData = new __LogData[fNames.Length];
+                // Save As writes only cData[0], so it is on only while one file is open.
+                saveAsToolStripMenuItem.Enabled = (cData.Length == 1);
                 Log_Data_File_Open_Control(fNames);
             }
         }
@@ -208,7 +210,7 @@ namespace FRD500_PC
         private void Graph_View_All()
         {
             GraphPane myPane = zg1.GraphPane;
-            // There are 13 colours, indexed by series, so at most 13 files can be drawn.
+            // There are 13 colours, indexed by series; from the 14th series on they repeat.
             Color[] sColor = {Color.Yellow, Color.Lime, Color.Orange,  Color.Green, Color.Blue, Color.Violet,
                                  Color.Purple, Color.Magenta,  Color.Black, Color.Cyan, Color.Salmon, Color.RosyBrown, Color.Aqua };
             myPane.CurveList.Clear();
@@ -267,9 +269,9 @@ namespace FRD500_PC
                 // The Shape option switches between square markers and a bare line. The curve
                 // label is the serial number, although the legend is hidden.
                 if (chkShape2.Checked == true)
-                    myPane.AddCurve(cData[j].INFOR.SN, listX[j].ToArray(), listY, sColor[j], SymbolType.Square);
+                    myPane.AddCurve(cData[j].INFOR.SN, listX[j].ToArray(), listY, sColor[j % sColor.Length], SymbolType.Square);
                 else
-                    myPane.AddCurve(cData[j].INFOR.SN, listX[j].ToArray(), listY, sColor[j], SymbolType.None);
+                    myPane.AddCurve(cData[j].INFOR.SN, listX[j].ToArray(), listY, sColor[j % sColor.Length], SymbolType.None);
             }
 
             myPane.Fill = new Fill(Color.White);
@@ -331,14 +333,15 @@ namespace FRD500_PC
         {
             // Get the PointPair that is under the mouse
             PointPair pt = curve[iPt];
+            int j = pane.CurveList.IndexOf(curve);
             string Value;
-            // The point number is 1-based. The value text comes from the first series at the same
-            // index, whichever curve is hovered.
+            // The point number is 1-based. The value text comes from the hovered curve's series,
+            // in the first series' unit.
             Value = String.Format("[{0}] ", iPt + 1);
             if (cData[0].Unit == 0)
-                Value += String.Format("{0}, {1} [pCi/l]", nUtil.cUtil.DateTime_to_String_for_FileNameLabel(System.DateTime.FromOADate(pt.X)), nUtil.cUtil.RADON_Result_View_from_pCi(true, 0, cData[0].pCi[iPt]));
+                Value += String.Format("{0}, {1} [pCi/l]", nUtil.cUtil.DateTime_to_String_for_FileNameLabel(System.DateTime.FromOADate(pt.X)), nUtil.cUtil.RADON_Result_View_from_pCi(true, 0, cData[j].pCi[iPt]));
             else
-                Value += String.Format("{0}, {1} [Bq/m^3]", nUtil.cUtil.DateTime_to_String_for_FileNameLabel(System.DateTime.FromOADate(pt.X)), cData[0].Bq[iPt]);
+                Value += String.Format("{0}, {1} [Bq/m^3]", nUtil.cUtil.DateTime_to_String_for_FileNameLabel(System.DateTime.FromOADate(pt.X)), cData[j].Bq[iPt]);
 
             return Value;
         }
@@ -479,11 +482,11 @@ namespace FRD500_PC
                 switch (cViewLogData.INFOR.MeasMode)
                 {
                     case __MeasMode.eMeasMode_Normal_Rn_Only:
-                        temp += string.Format("Meas Mode : Rn222"); break;
+                        listFileInfor.Items.Add(string.Format("Meas Mode : Rn222")); break;
                     case __MeasMode.eMeasMode_Normal_Rn_Th:
-                        temp += string.Format("Meas Mode : Rn222 + Rn220"); break;
+                        listFileInfor.Items.Add(string.Format("Meas Mode : Rn222 + Rn220")); break;
                     case __MeasMode.eMeasMode_Radon_In_Water:
-                        temp += string.Format("Meas Mode : Radon in Water"); break;
+                        listFileInfor.Items.Add(string.Format("Meas Mode : Radon in Water")); break;
                 }
                 listFileInfor.Items.Add(string.Format("Start Time : {0}", nUtil.cUtil.DateTime_to_FileName_Type_D(cData[0].S_TIME)));
                 listFileInfor.Items.Add(string.Format("Last Time : {0}", nUtil.cUtil.DateTime_to_FileName_Type_D(cData[0].N_TIME)));

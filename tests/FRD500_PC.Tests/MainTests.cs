@@ -96,6 +96,15 @@ namespace FRD500_PC.Tests
                 result.PerformClick();
                 Assert.True(Ui.Until(() => Ui.Text(f, "labResult") == "58"));
                 Assert.Equal("Min.", Ui.Text(f, "labUnit"));
+
+                // a frame whose size doesn't fit the receive buffer; the next reply still comes in
+                byte[] bad = new byte[65540];
+                bad[0] = 0x02; bad[1] = 0x15; bad[2] = 0xFF; bad[3] = 0xFF;
+                Ui.Get<System.IO.FileStream>(line, "tx").Write(bad, 0, bad.Length);
+                line.Replies[0x12] = Line.Para(0, 0);
+                line.Replies[0x15] = Line.Status(0, Line.Normal(74));
+                result.PerformClick();
+                Assert.True(Ui.Until(() => Ui.Text(f, "labResult") == "2.00"));
             });
         }
 

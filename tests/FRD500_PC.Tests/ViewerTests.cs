@@ -56,7 +56,7 @@ namespace FRD500_PC.Tests
                 frmMain f = Ui.Main(line);
 
                 frmViewer v = Open(f, normal);
-                Assert.Equal(new[] { normal, "Model Name : FRD500", "Serial No : SN_NORMAL", "Start Time : 2026.12.01 09:00:00",
+                Assert.Equal(new[] { normal, "Model Name : FRD500", "Serial No : SN_NORMAL", "Meas Mode : Rn222", "Start Time : 2026.12.01 09:00:00",
                     "Last Time : 2026.12.01 11:00:00", "Peak Value: 120 Bq/m^3", "Data No : 3" }, Items(v, "listFileInfor"));
                 Assert.Equal(new[] { "No\tDate Time\t\t [Bq/m^3]", "1\t26.12.01 09:00      100", "2\t26.12.01 10:00      110",
                     "3\t26.12.01 11:00      120" }, Items(v, "listResult"));
@@ -69,7 +69,16 @@ namespace FRD500_PC.Tests
 
                 v = Open(f, "\"" + normal + "\" \"" + water + "\"");
                 Assert.Equal(new[] { "Serial No", "1 : SN_NORMAL", "2 : SN_WATER" }, Items(v, "listFileInfor"));
-                Assert.Equal(2, Ui.Get<ZedGraphControl>(v, "zg1").GraphPane.CurveList.Count);
+                ZedGraphControl zg = Ui.Get<ZedGraphControl>(v, "zg1");
+                Assert.Equal(2, zg.GraphPane.CurveList.Count);
+                // the hovered point's value comes from its own file
+                ZedGraphControl.PointValueHandler hover = Ui.Get<ZedGraphControl.PointValueHandler>(zg, "PointValueEvent");
+                Assert.Equal("[5] 26.12.01 13:00, 140 [Bq/m^3]", hover(zg, zg.GraphPane, zg.GraphPane.CurveList[1], 4));
+                v.Close();
+
+                // more files than the graph has colours
+                v = Open(f, string.Join(" ", Enumerable.Range(1, 14).Select(i => "\"" + Write_Log(__MeasMode.eMeasMode_Normal_Rn_Only, "SN_MANY" + i, 2) + "\"")));
+                Assert.Equal(14, Ui.Get<ZedGraphControl>(v, "zg1").GraphPane.CurveList.Count);
             });
         }
 
@@ -101,12 +110,14 @@ namespace FRD500_PC.Tests
         {
             Ui.Run(line =>
             {
-                frmViewer v = Open(Ui.Main(line), Write_Log(__MeasMode.eMeasMode_Normal_Rn_Only, "SN_UNIT", 2));
+                frmMain f = Ui.Main(line);
+                string unit = Write_Log(__MeasMode.eMeasMode_Normal_Rn_Only, "SN_UNIT", 2);
+                frmViewer v = Open(f, unit);
                 GraphPane pane = Ui.Get<ZedGraphControl>(v, "zg1").GraphPane;
 
                 Ui.Get<ToolStripMenuItem>(v, "sel_Unit_pCi").PerformClick();
                 Assert.Equal("2\t26.12.01 10:00      2.97", Items(v, "listResult")[2]);
-                Assert.Equal("Peak Value: 2.97 pCi/L", Items(v, "listFileInfor")[5]);
+                Assert.Equal("Peak Value: 2.97 pCi/L", Items(v, "listFileInfor")[6]);
                 Assert.Equal("pCi/L", pane.YAxis.Title.Text);
                 Assert.Equal(110 / 37.0, pane.CurveList[0].Points[1].Y, 4);
 
@@ -116,6 +127,15 @@ namespace FRD500_PC.Tests
 
                 Ui.Get<ToolStripMenuItem>(v, "chkShape2").PerformClick();
                 Assert.Equal(SymbolType.None, ((LineItem)pane.CurveList[0]).Symbol.Type);
+                v.Close();
+
+                // a cut log whose count runs past its rows and the arrays opens empty beside a good one
+                string cut = Write_Log(__MeasMode.eMeasMode_Normal_Rn_Only, "SN_CUT", 2);
+                File.WriteAllText(cut, File.ReadAllText(cut).Replace("Data No:\t2", "Data No:\t1500"));
+                v = Open(f, "\"" + cut + "\" \"" + unit + "\"");
+                Ui.Get<ToolStripMenuItem>(v, "chkShape2").PerformClick();
+                pane = Ui.Get<ZedGraphControl>(v, "zg1").GraphPane;
+                Assert.Equal(new[] { 0, 2 }, pane.CurveList.Select(c => c.Points.Count));
             });
         }
 
