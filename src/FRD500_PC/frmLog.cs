@@ -42,7 +42,7 @@ namespace FRD500_PC
 
             // Command 0xE0 asks the device for its log table. The one-second wait gives the reply
             // time to fill cMLOG before the buttons are rebuilt from it.
-            cRS232.RS232Command(0xE0);
+            cRS232.RS232Command(cRS232.CMD.cmd_LOG_INFOR_QUERY);
             Application.DoEvents();
             cUtil.mDelay_ms(1000);
 
@@ -141,7 +141,7 @@ namespace FRD500_PC
                 // is always 0..9.
                 msg[idx++] = (byte)(n);
 
-                cRS232.RS232Command(0xE2, idx, msg);
+                cRS232.RS232Command(cRS232.CMD.cmd_LOG_TABLE_DELETE, idx, msg);
                 // The device is given up to 5000 ms to answer the delete before the list is
                 // requested again.
                 cRS232.RS232_Receive_Wait(5000);

@@ -114,7 +114,7 @@ namespace FRD500_PC
 
             switch (cRS232.cmd)
             {
-                case 0x12:
+                case cRS232.CMD.cmd_Parameter_Query:
                     dCnt = 0;
                     // Every field below is read at a running offset, so the order and widths must
                     // match the device's 0x12 payload exactly; one wrong width shifts every later
@@ -177,7 +177,7 @@ namespace FRD500_PC
                     Parameter_Update();
                     break;
 
-                case 0x15:
+                case cRS232.CMD.cmd_Result_All_Query:
                     dCnt = 0;
                     // The status payload's layout also depends on the mode byte read later, so the
                     // order of these reads must match the device's.
@@ -322,7 +322,7 @@ namespace FRD500_PC
                     break;
 
 
-                case 0xe0:
+                case cRS232.CMD.cmd_LOG_INFOR_QUERY:
                     // dCnt is 0 here from its declaration; tables past cMLOG.Table.Length are
                     // skipped, and their bytes are not read.
                     cMLOG.Table_no = cRS232.data[dCnt++];
@@ -370,7 +370,7 @@ namespace FRD500_PC
                     }
                     break;
 
-                case 0xe1:
+                case cRS232.CMD.cmd_LOG_DATA_QUERY:
                     dCnt = 0;
                     int logIdx = cRS232.data[dCnt++];
                     for (int l = 0; l < 2; l++)
@@ -426,14 +426,14 @@ namespace FRD500_PC
                     }
                     break;
 
-                case 0xf3:  // DEVICE FW UPGRADE MESSAGE OK
-                case 0xf4:
-                case 0xf5:
-                case 0xfc:
+                case cRS232.CMD.CMD_BL_DataSize_Query:  // DEVICE FW UPGRADE MESSAGE OK
+                case cRS232.CMD.CMD_RECEIVE_OK:
+                case cRS232.CMD.CMD_BL_Ready:
+                case cRS232.CMD.CMD_BOOT_STATUS_QUERY:
                     // All of these firmware-upgrade replies release RS232_Receive_Wait_DFU; 0xF3
                     // carries the received size and 0xF5 says the bootloader is ready.
-                    if (cRS232.cmd == 0xf3) cMeas.DFU.ReceivedSize = BitConverter.ToUInt32(cRS232.data, 0);
-                    if (cRS232.cmd == 0xf5) cData.IsDeviceReady = true;
+                    if (cRS232.cmd == cRS232.CMD.CMD_BL_DataSize_Query) cMeas.DFU.ReceivedSize = BitConverter.ToUInt32(cRS232.data, 0);
+                    if (cRS232.cmd == cRS232.CMD.CMD_BL_Ready) cData.IsDeviceReady = true;
                     cRS232.Wait_DFU_Flag = true;
                     break;
             }
@@ -463,7 +463,7 @@ namespace FRD500_PC
                 sndBuf[sndCnt++] = 0x00;
             }
 
-            cRS232.RS232Command(0x02, sndCnt, sndBuf);
+            cRS232.RS232Command(cRS232.CMD.cmd_PC_DisConnection_SET, sndCnt, sndBuf);
         }
 
         public bool RS232Command_ParameterSetup()
@@ -485,7 +485,7 @@ namespace FRD500_PC
 
             sndBuf[sndCnt++] = Convert.ToByte(cConf.Para.Enable_RadonInWater);
 
-            cRS232.RS232Command(0x11, sndCnt, sndBuf);
+            cRS232.RS232Command(cRS232.CMD.cmd_Parameter_Setup, sndCnt, sndBuf);
 
             // The result is true only if some reply arrives within 2000 ms.
             return cRS232.RS232_Receive_Wait(2000);
@@ -493,7 +493,7 @@ namespace FRD500_PC
 
         public void RS232Command_Parameter_Query()
         {
-            cRS232.RS232Command(0x12);
+            cRS232.RS232Command(cRS232.CMD.cmd_Parameter_Query);
             cRS232.RS232_Receive_Wait(1000);
         }
 
@@ -512,12 +512,12 @@ namespace FRD500_PC
                 sndBuf[sndCnt++] = 0x00;
             }
 
-            cRS232.RS232Command(0x10, sndCnt, sndBuf);
+            cRS232.RS232Command(cRS232.CMD.cmd_START_STOP, sndCnt, sndBuf);
         }
 
         public void RS232Command_Log_Infor_Query()
         {
-            cRS232.RS232Command(0xe0);
+            cRS232.RS232Command(cRS232.CMD.cmd_LOG_INFOR_QUERY);
             cRS232.RS232_Receive_Wait(2000);
         }
 
@@ -573,7 +573,7 @@ namespace FRD500_PC
                     sndBuf[sndCnt++] = (byte)MAX_NO;
                     bpCmd += (UInt16)MAX_NO;
                 }
-                cRS232.RS232Command(0xe1, sndCnt, sndBuf);
+                cRS232.RS232Command(cRS232.CMD.cmd_LOG_DATA_QUERY, sndCnt, sndBuf);
 
                 bRet = cRS232.RS232_Receive_Wait(5000);
                 // A block that times out ends the download, and false is returned.

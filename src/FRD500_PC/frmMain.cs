@@ -188,7 +188,7 @@ namespace FRD500_PC
             // every 2 seconds.
             Query_Step %= 2;
 
-            if (Query_Step == 0) cRS232.RS232Command(0x15);
+            if (Query_Step == 0) cRS232.RS232Command(cRS232.CMD.cmd_Result_All_Query);
         }
 
         private void DeviceConnect_Control()
@@ -200,7 +200,7 @@ namespace FRD500_PC
 
         public void RS232Command_Result_All_Query()
         {
-            cRS232.RS232Command(0x15);
+            cRS232.RS232Command(cRS232.CMD.cmd_Result_All_Query);
         }
 
         private void chkDeviceConnect_CheckedChanged(object sender, EventArgs e)
@@ -417,7 +417,7 @@ namespace FRD500_PC
 
             // Status is queried first, and its reply waited for, so that OP_STATUS reflects the
             // device before the button chooses stop or start.
-            cRS232.RS232Command(0x15);
+            cRS232.RS232Command(cRS232.CMD.cmd_Result_All_Query);
             cRS232.RS232_Receive_Wait(1000);
 
             if (cMeas.OP_STATUS == true)
@@ -425,11 +425,11 @@ namespace FRD500_PC
                 if (MessageBox.Show(" FRD500 장비 구동을 멈추시겠습니까?", "YesOrNo", MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {
                     sndBuf[sndCnt++] = 0;
-                    cRS232.RS232Command(0x10, sndCnt, sndBuf);
+                    cRS232.RS232Command(cRS232.CMD.cmd_START_STOP, sndCnt, sndBuf);
                     // A 500 ms pause lets the device act on the run or stop command before status
                     // is queried again.
                     cUtil.mDelay_ms(500);
-                    cRS232.RS232Command(0x15);
+                    cRS232.RS232Command(cRS232.CMD.cmd_Result_All_Query);
                 }
             }
             else
@@ -437,9 +437,9 @@ namespace FRD500_PC
                 if (MessageBox.Show(" FRD500 장비 측정을 시작합니다.", "YesOrNo", MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {
                     sndBuf[sndCnt++] = 1;
-                    cRS232.RS232Command(0x10, sndCnt, sndBuf);
+                    cRS232.RS232Command(cRS232.CMD.cmd_START_STOP, sndCnt, sndBuf);
                     cUtil.mDelay_ms(500);
-                    cRS232.RS232Command(0x15);
+                    cRS232.RS232Command(cRS232.CMD.cmd_Result_All_Query);
                 }
             }
         }
@@ -487,7 +487,7 @@ namespace FRD500_PC
             sndBuf[sndCnt++] = (byte)(now.Minute);
             sndBuf[sndCnt++] = (byte)(now.Second);
 
-            cRS232.RS232Command(0x13, sndCnt, sndBuf); // RTC Configure
+            cRS232.RS232Command(cRS232.CMD.cmd_Date_Time_Setup, sndCnt, sndBuf); // RTC Configure
 
         }
 

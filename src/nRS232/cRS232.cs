@@ -118,7 +118,7 @@ namespace nRS232
         /// </summary>
         public static void RS232_INIT()
         {
-            CMD_RX_STATE = 0;
+            CMD_RX_STATE = CMD_STX;
             Head = 0;
             Tail = 0;
         }
@@ -180,7 +180,7 @@ namespace nRS232
                         {
                             CMD_RX_STATE = CMD_CMD;
                         }
-                        CMD_RxBuf[0] = Rx_data;
+                        CMD_RxBuf[CMD_STX] = Rx_data;
                         CMD_Checksum = 0;
                         break;
 
@@ -189,7 +189,7 @@ namespace nRS232
                     //--------------------------------------------------                        
                     case CMD_CMD:
                         CMD_RX_STATE = CMD_SIZE1;
-                        CMD_RxBuf[1] = Rx_data;
+                        CMD_RxBuf[CMD_CMD] = Rx_data;
                         CMD_Checksum += Rx_data;
                         CMD_Checksum %= 256;
                         break;
@@ -199,7 +199,7 @@ namespace nRS232
                     //--------------------------------------------------
                     case CMD_SIZE1:
                         CMD_RX_STATE = CMD_SIZE2;
-                        CMD_RxBuf[2] = Rx_data;
+                        CMD_RxBuf[CMD_SIZE1] = Rx_data;
                         CMD_DataSize = Rx_data;
                         CMD_Checksum += Rx_data;
                         CMD_Checksum %= 256;
@@ -210,7 +210,7 @@ namespace nRS232
                     //--------------------------------------------------    
                     case CMD_SIZE2:
                         CMD_RX_STATE = CMD_DATA;
-                        CMD_RxBuf[3] = Rx_data;
+                        CMD_RxBuf[CMD_SIZE2] = Rx_data;
                         // Size is little-endian: low byte 0x10 and high byte 0x01 give 272 data
                         // bytes.
                         CMD_DataSize += Rx_data * 256;
@@ -291,7 +291,7 @@ namespace nRS232
         {
             // Parser and ring are cleared on both open and close so stale bytes never reach a new
             // session.
-            CMD_RX_STATE = 0;
+            CMD_RX_STATE = CMD_STX;
             Head = 0;
             Tail = 0;
 
