@@ -189,7 +189,7 @@ namespace nFile
                         str = sr.ReadLine();
 
                         rLogData.Bq[i]    = cUtil.String_Convert_to_mInteger(1, '\t', str);
-                        rLogData.pCi[i]   = rLogData.Bq[i] / 37.0f;
+                        rLogData.pCi[i]   = rLogData.Bq[i] / cConf.pCi_to_Bq_Factor;
                         rLogData.Temp[i]  = cUtil.String_Convert_to_mFloat(2, '\t', str);
                         rLogData.Humi[i]  = cUtil.String_Convert_to_mInteger(3, '\t', str);
                         rLogData.Baro[i]  = cUtil.String_Convert_to_mInteger(4, '\t', str);
@@ -198,7 +198,7 @@ namespace nFile
                     str = sr.ReadLine();
 
                     rLogData.Bq[rLogData.DataNo - 1] = cUtil.String_Convert_to_mInteger(1, '\t', str);
-                    rLogData.pCi[rLogData.DataNo - 1] = rLogData.Bq[rLogData.DataNo - 1] / 37.0f;
+                    rLogData.pCi[rLogData.DataNo - 1] = rLogData.Bq[rLogData.DataNo - 1] / cConf.pCi_to_Bq_Factor;
                 }
                 else
                 {
@@ -215,7 +215,7 @@ namespace nFile
                         str = sr.ReadLine();
 
                         rLogData.Bq[i] = cUtil.String_Convert_to_mInteger(1, '\t', str);
-                        rLogData.pCi[i] = rLogData.Bq[i] / 37.0f;
+                        rLogData.pCi[i] = rLogData.Bq[i] / cConf.pCi_to_Bq_Factor;
                         rLogData.Temp[i] = cUtil.String_Convert_to_mFloat(2, '\t', str);
                         rLogData.Humi[i] = cUtil.String_Convert_to_mInteger(3, '\t', str);
                         rLogData.Baro[i] = cUtil.String_Convert_to_mInteger(4, '\t', str);
