@@ -137,37 +137,37 @@ namespace nFile
 
                 str = sr.ReadLine();
 
-                string XX1 = cUtil.String_Convert_to_mString(1, '\t', str);
+                string strDateTime = cUtil.String_Convert_to_mString(1, '\t', str);
                 // Timestamp is expected as "y.m.d h:m:s", with date and time separated by a space.
-                string XX2 = cUtil.String_Convert_to_mString(0, ' ', XX1);
+                string strDate = cUtil.String_Convert_to_mString(0, ' ', strDateTime);
 
-                int date_y = cUtil.String_Convert_to_mInteger(0, '.', XX2);
-                int date_m = cUtil.String_Convert_to_mInteger(1, '.', XX2);
-                int date_d = cUtil.String_Convert_to_mInteger(2, '.', XX2);
+                int date_y = cUtil.String_Convert_to_mInteger(0, '.', strDate);
+                int date_m = cUtil.String_Convert_to_mInteger(1, '.', strDate);
+                int date_d = cUtil.String_Convert_to_mInteger(2, '.', strDate);
 
-                string XX3 = cUtil.String_Convert_to_mString(1, ' ', XX1);
+                string strTime = cUtil.String_Convert_to_mString(1, ' ', strDateTime);
 
-                int time_h = cUtil.String_Convert_to_mInteger(0, ':', XX3);
-                int time_m = cUtil.String_Convert_to_mInteger(1, ':', XX3);
-                int time_s = cUtil.String_Convert_to_mInteger(2, ':', XX3);
+                int time_h = cUtil.String_Convert_to_mInteger(0, ':', strTime);
+                int time_m = cUtil.String_Convert_to_mInteger(1, ':', strTime);
+                int time_s = cUtil.String_Convert_to_mInteger(2, ':', strTime);
 
                 DateTime my_time = new DateTime(date_y, date_m, date_d, time_h, time_m, time_s);
                 rLogData.S_TIME = my_time;
 
                 str = sr.ReadLine();
 
-                XX1 = cUtil.String_Convert_to_mString(1, '\t', str);
-                XX2 = cUtil.String_Convert_to_mString(0, ' ', XX1);
+                strDateTime = cUtil.String_Convert_to_mString(1, '\t', str);
+                strDate = cUtil.String_Convert_to_mString(0, ' ', strDateTime);
 
-                date_y = cUtil.String_Convert_to_mInteger(0, '.', XX2);
-                date_m = cUtil.String_Convert_to_mInteger(1, '.', XX2);
-                date_d = cUtil.String_Convert_to_mInteger(2, '.', XX2);
+                date_y = cUtil.String_Convert_to_mInteger(0, '.', strDate);
+                date_m = cUtil.String_Convert_to_mInteger(1, '.', strDate);
+                date_d = cUtil.String_Convert_to_mInteger(2, '.', strDate);
 
-                XX3 = cUtil.String_Convert_to_mString(1, ' ', XX1);
+                strTime = cUtil.String_Convert_to_mString(1, ' ', strDateTime);
 
-                time_h = cUtil.String_Convert_to_mInteger(0, ':', XX3);
-                time_m = cUtil.String_Convert_to_mInteger(1, ':', XX3);
-                time_s = cUtil.String_Convert_to_mInteger(2, ':', XX3);
+                time_h = cUtil.String_Convert_to_mInteger(0, ':', strTime);
+                time_m = cUtil.String_Convert_to_mInteger(1, ':', strTime);
+                time_s = cUtil.String_Convert_to_mInteger(2, ':', strTime);
 
                 DateTime my_time2 = new DateTime(date_y, date_m, date_d, time_h, time_m, time_s);
                 rLogData.N_TIME = my_time2;
@@ -246,7 +246,7 @@ namespace nFile
 
         public static void FileOpen(string inFile)
         {
-            string k = "";
+            string strPath = "";
             // device info read
             byte[] tData;
 
@@ -260,9 +260,9 @@ namespace nFile
                 cData.FileName = str[str.Length - 1];
                 for (int i = 0; i < str.Length - 1; i++)
                 {
-                    k += str[i] + "\\";
+                    strPath += str[i] + "\\";
                 }
-                cData.Path = k;
+                cData.Path = strPath;
             }
             else cData.FileName = "";
 
