@@ -130,8 +130,7 @@ namespace FRD500_PC
             {
                 int n, idx = 0;
                 byte[] msg = new byte[256];
-                Button b_name = new Button();
-                b_name = (Button)sender;
+                Button b_name = (Button)sender;
 
                 // The slot number is read back from the button name "btnLogListDelete_N", so the
                 // Name format set in Log_List_Generate must keep the index after the first
@@ -183,8 +182,7 @@ namespace FRD500_PC
         {
             int n;
 
-            Button b_name = new Button();
-            b_name = (Button)sender;
+            Button b_name = (Button)sender;
 
             // The index is parsed from "btnLogList_N", so it matches the row's slot in
             // cMLOG.Table.

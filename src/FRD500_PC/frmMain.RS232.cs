@@ -452,8 +452,6 @@ namespace FRD500_PC
             int sndCnt = 0;
             byte[] sndBuf = new byte[64];
 
-            byte[] bufArray = new byte[4];
-
             if (Enable == true)
             {
                 sndBuf[sndCnt++] = 0x01;
@@ -470,8 +468,6 @@ namespace FRD500_PC
         {
             int sndCnt = 0;
             byte[] sndBuf = new byte[64];
-
-            byte[] bufArray = new byte[4];
 
             sndBuf[sndCnt++] = cConf.Para.Unit;
             sndBuf[sndCnt++] = cConf.Para.MIDTERM_STEP;
@@ -501,7 +497,6 @@ namespace FRD500_PC
         {
             int sndCnt = 0;
             byte[] sndBuf = new byte[64];
-            byte[] bufArray = new byte[2];
 
             if (inVal == true)
             {

@@ -152,12 +152,6 @@ namespace FRD500_PC
         {
             for (int j = fNames.Length, i = 0; i < j; i++)
             {
-                cData[i] = new __LogData();
-                cData[i].Peak_Value_pCi = 0;
-                cData[i].Peak_Value_Bq = 0;
-
-                // The object returned by the file read takes the slot, replacing the one made just
-                // above.
                 cData[i] = cFile.Log_File_Read(fNames[i]);
                 nCalc.cCalc.Find_Peak_Value_from_File_for_Viewer(ref cData[i]);
                 // cViewLogData is overwritten on each pass, so after the loop it holds only the
@@ -365,8 +359,8 @@ namespace FRD500_PC
             ZedGraph.IPointListEdit ip = zg1.GraphPane.CurveList["Beta"].Points as IPointListEdit;
             if (ip != null)
             {
-                double x = (double)ip.Count * 5.0;
-                double y = Math.Sin((double)ip.Count * Math.PI / 15.0) * 16.0 * 13.5;
+                double x = ip.Count * 5.0;
+                double y = Math.Sin(ip.Count * Math.PI / 15.0) * 16.0 * 13.5;
                 ip.Add(x, y);
 
                 zg1.AxisChange();
@@ -468,7 +462,7 @@ namespace FRD500_PC
 
         private void Information_View()
         {
-            string temp = "  <File Informations>  \n\n";
+            string temp;
             listFileInfor.Items.Clear();
 
             // One series shows full details. Several series show only a numbered list of serial
@@ -511,7 +505,6 @@ namespace FRD500_PC
                 }
             }
             //=====================================================================// result List View
-            temp = "";
             listResult.Items.Clear();
             // The header row is always added first, so row 0 exists for the selection at the end.
             if (cData[0].Unit == 0)

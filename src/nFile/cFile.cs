@@ -151,8 +151,7 @@ namespace nFile
                 int time_m = cUtil.String_Convert_to_mInteger(1, ':', strTime);
                 int time_s = cUtil.String_Convert_to_mInteger(2, ':', strTime);
 
-                DateTime my_time = new DateTime(date_y, date_m, date_d, time_h, time_m, time_s);
-                rLogData.S_TIME = my_time;
+                rLogData.S_TIME = new DateTime(date_y, date_m, date_d, time_h, time_m, time_s);
 
                 str = sr.ReadLine();
 
@@ -169,8 +168,7 @@ namespace nFile
                 time_m = cUtil.String_Convert_to_mInteger(1, ':', strTime);
                 time_s = cUtil.String_Convert_to_mInteger(2, ':', strTime);
 
-                DateTime my_time2 = new DateTime(date_y, date_m, date_d, time_h, time_m, time_s);
-                rLogData.N_TIME = my_time2;
+                rLogData.N_TIME = new DateTime(date_y, date_m, date_d, time_h, time_m, time_s);
 
                 str = cUtil.String_Convert_to_mString(1, '\t', sr.ReadLine());
                 // Unit // assume Bq//m3

@@ -81,7 +81,7 @@ namespace nRS232
         /// <summary>
         /// Size of both the ring buffer and the frame buffer; Tail wraps modulo this value.
         /// </summary>
-        public static int MaxBuffer = (int)65535;
+        public static int MaxBuffer = 65535;
 
         public static byte[] CMD_RxBuf = new byte[MaxBuffer];
         /// <summary>
@@ -155,10 +155,7 @@ namespace nRS232
         /// </summary>
         public static bool CMD_MessageFromDevice()
         {
-            bool Status;
             byte Rx_data = 0;
-
-            Status = false;
 
             while (true)
             {
@@ -280,7 +277,7 @@ namespace nRS232
                 }
             }
 
-            return Status;
+            return false;
         }
              
         /// <summary>
@@ -423,7 +420,6 @@ namespace nRS232
             // seen.
             Wait_Flag = false;
             DateTime start_time = DateTime.Now;
-            DateTime time_now = DateTime.Now;
             TimeSpan wait_time;
 
             do
