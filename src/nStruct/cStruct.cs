@@ -3,7 +3,7 @@ using System;
 namespace nStruct
 {
     /// <summary>
-    /// Holds a single shared int; nothing in these files reads or writes it.
+    /// Receive idle count: tmRS232 counts it up, and the receive thread resets it on each byte.
     /// </summary>
     public static class cTim
     {
