@@ -542,12 +542,10 @@ namespace FRD500_PC
                         // 10분 결과값을 히스토리로 표시
                         for (int i = 0; i < cMeas.RET.RadonInWater_min10_count; i++)
                         {
-                            strBuf += cUtil.RADON_Result_View_from_pCi(true, cConf.Para.Unit, cMeas.RET.RadonInWater_Bq[i] / cConf.pCi_to_Bq_Factor) + "\n";
+                            strBuf += cUtil.RADON_Result_View_from_Bq(true, cConf.Para.Unit, cMeas.RET.RadonInWater_Bq[i]) + "\n";
                         }
 
-                        // The water value is divided by 37 before display, since 1 pCi equals
-                        // 0.037 Bq.
-                        labResult.Text = cUtil.RADON_Result_View_from_pCi(cMeas.RESULT_OK, cConf.Para.Unit, cMeas.RET.Bq / cConf.pCi_to_Bq_Factor);
+                        labResult.Text = cUtil.RADON_Result_View_from_Bq(cMeas.RESULT_OK, cConf.Para.Unit, cMeas.RET.Bq);
                         break;
                     case __MeasMode.eMeasMode_Flusing:
                         // Flushing shows the minutes left, which is flush minutes minus elapsed
@@ -576,7 +574,7 @@ namespace FRD500_PC
                             labResult.Text = cUtil.RADON_Result_View_from_Bq(cMeas.RESULT_OK, cConf.Para.Unit, cMeas.RET.Bq);
                             break;
                         case __MeasMode.eMeasMode_Radon_In_Water:
-                            labResult.Text = cUtil.RADON_Result_View_from_pCi(cMeas.RESULT_OK, cConf.Para.Unit, cMeas.RET.Bq / cConf.pCi_to_Bq_Factor);
+                            labResult.Text = cUtil.RADON_Result_View_from_Bq(cMeas.RESULT_OK, cConf.Para.Unit, cMeas.RET.Bq);
                             break;
                         case __MeasMode.eMeasMode_Flusing:
                             labResult.Text = string.Format("{0}", cConf.Para.FLUSH_Min - (cMeas.CLOCK.Hour * 60 + cMeas.CLOCK.Min));
